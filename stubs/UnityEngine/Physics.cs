@@ -1,0 +1,212 @@
+// Stand-in for the Unity engine: plain physics with no physics engine. Bodies move by their
+// velocity and fall, colliders are boxes around their objects, a falling body stops on a solid
+// collider beneath it, and pairs that start to overlap get OnTriggerEnter or OnCollisionEnter.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force, Impulse }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public Vector3 angularVelocity;
+        public float mass = 1;
+        public bool isKinematic;
+        public bool useGravity = true;
+
+        /// <summary>A force is scaled by the frame time and the mass, an impulse by the mass.</summary>
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            if (!isKinematic) velocity += (mode == ForceMode.Impulse ? force : force * Engine.frameTime) / mass;
+        }
+
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        {
+            if (!isKinematic) angularVelocity += (mode == ForceMode.Impulse ? torque : torque * Engine.frameTime) / mass;
+        }
+    }
+
+    public abstract class Collider : Component
+    {
+        static int count;
+        internal readonly int id = ++count;
+        internal Vector3 min, max;
+
+        public bool isTrigger;
+        public bool enabled = true;
+
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                for (var t = transform; t != null; t = t.parent)
+                    if (t.gameObject.GetComponent<Rigidbody>() is Rigidbody rb) return rb;
+                return null;
+            }
+        }
+
+        internal abstract Vector3 HalfSize(Vector3 scale);
+        internal abstract Vector3 Center { get; }
+
+        internal void UpdateBounds()
+        {
+            Vector3 scale = transform.lossyScale, half = HalfSize(new Vector3(Math.Abs(scale.x), Math.Abs(scale.y), Math.Abs(scale.z)));
+            Vector3 c = transform.position + Vector3.Scale(Center, scale);
+            min = c - half;
+            max = c + half;
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+        internal override Vector3 Center => center;
+        internal override Vector3 HalfSize(Vector3 scale) => Vector3.Scale(size, scale) / 2;
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        internal override Vector3 Center => center;
+        internal override Vector3 HalfSize(Vector3 scale)
+        {
+            float r = radius * Math.Max(scale.x, Math.Max(scale.y, scale.z));
+            return new Vector3(r, r, r);
+        }
+    }
+
+    public class Collision
+    {
+        public GameObject gameObject { get; internal set; }
+        public Collider collider { get; internal set; }
+    }
+
+    public static class Physics
+    {
+        const float gravity = -9.81f, touch = 1e-4f, landing = 0.05f;
+        static readonly bool[,] ignoredLayers = new bool[32, 32];
+        static readonly HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>();
+        static HashSet<(int, int)> touching = new HashSet<(int, int)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore;
+        }
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+        {
+            if (ignore) ignoredPairs.Add((collider1, collider2));
+            else ignoredPairs.Remove((collider1, collider2));
+        }
+
+        /// <summary>The colliders, triggers too, whose box the sphere touches.</summary>
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
+        {
+            var hits = new List<Collider>();
+            foreach (var c in Active())
+            {
+                c.UpdateBounds();
+                float dx = Math.Max(c.min.x - position.x, Math.Max(0, position.x - c.max.x));
+                float dy = Math.Max(c.min.y - position.y, Math.Max(0, position.y - c.max.y));
+                float dz = Math.Max(c.min.z - position.z, Math.Max(0, position.z - c.max.z));
+                if (dx * dx + dy * dy + dz * dz <= radius * radius) hits.Add(c);
+            }
+            return hits.ToArray();
+        }
+
+        static List<Collider> Active() =>
+            Engine.components.OfType<Collider>().Where(c => c.enabled && !c.destroyed && c.gameObject.activeInHierarchy).ToList();
+
+        internal static void Clear()
+        {
+            ignoredPairs.Clear();
+            touching.Clear();
+        }
+
+        static bool Ignored(Collider a, Collider b) =>
+            ignoredLayers[a.gameObject.layer, b.gameObject.layer] || ignoredPairs.Contains((a, b)) || ignoredPairs.Contains((b, a));
+
+        internal static void Simulate()
+        {
+            float dt = Engine.frameTime;
+            var colliders = Active();
+            var bodies = Engine.components.OfType<Rigidbody>().Where(b => !b.isKinematic && b.gameObject.activeInHierarchy).ToList();
+            var bottoms = new Dictionary<Rigidbody, float>();
+            foreach (var c in colliders.Where(c => !c.isTrigger))
+            {
+                c.UpdateBounds();
+                if (c.attachedRigidbody is Rigidbody rb)
+                    bottoms[rb] = bottoms.TryGetValue(rb, out var y) ? Math.Min(y, c.min.y) : c.min.y;
+            }
+            foreach (var b in bodies)
+            {
+                if (b.useGravity) b.velocity.y += gravity * dt;
+                b.transform.position += b.velocity * dt;
+            }
+
+            // A falling body whose bottom was above a solid collider's top comes to rest on it.
+            foreach (var (a, b) in Pairs(colliders))
+            {
+                if (a.isTrigger || b.isTrigger || Ignored(a, b)) continue;
+                foreach (var (lower, upper) in new[] { (a, b), (b, a) })
+                {
+                    var rb = upper.attachedRigidbody;
+                    if (rb == null || rb.isKinematic || rb == lower.attachedRigidbody || rb.velocity.y > 0) continue;
+                    if (!bottoms.TryGetValue(rb, out var was) || was < lower.max.y - landing) continue;
+                    rb.transform.position += new Vector3(0, lower.max.y - upper.min.y, 0);
+                    rb.velocity.y = 0;
+                    upper.UpdateBounds();
+                }
+            }
+
+            var now = new HashSet<(int, int)>();
+            foreach (var (a, b) in Pairs(colliders))
+            {
+                Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                bool trigger = a.isTrigger || b.isTrigger;
+                if ((ra != null && ra == rb) || Ignored(a, b)) continue;
+                if (trigger ? ra == null && rb == null : (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
+                var key = a.id < b.id ? (a.id, b.id) : (b.id, a.id);
+                now.Add(key);
+                if (touching.Contains(key) || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) continue;
+                if (trigger)
+                {
+                    Engine.SendToObject(a.gameObject, "OnTriggerEnter", b);
+                    Engine.SendToObject(b.gameObject, "OnTriggerEnter", a);
+                }
+                else
+                {
+                    Engine.SendToObject(a.gameObject, "OnCollisionEnter", new Collision { gameObject = rb?.gameObject ?? b.gameObject, collider = b });
+                    Engine.SendToObject(b.gameObject, "OnCollisionEnter", new Collision { gameObject = ra?.gameObject ?? a.gameObject, collider = a });
+                }
+            }
+            touching = now;
+        }
+
+        /// <summary>Pairs of boxes that overlap or touch, found by sorting on x.</summary>
+        static List<(Collider, Collider)> Pairs(List<Collider> colliders)
+        {
+            foreach (var c in colliders) c.UpdateBounds();
+            var sorted = colliders.OrderBy(c => c.min.x).ThenBy(c => c.id).ToList();
+            var pairs = new List<(Collider, Collider)>();
+            for (int i = 0; i < sorted.Count; i++)
+            {
+                var a = sorted[i];
+                for (int j = i + 1; j < sorted.Count && sorted[j].min.x <= a.max.x + touch; j++)
+                {
+                    var b = sorted[j];
+                    if (a.gameObject != b.gameObject &&
+                        b.min.y <= a.max.y + touch && a.min.y <= b.max.y + touch &&
+                        b.min.z <= a.max.z + touch && a.min.z <= b.max.z + touch)
+                        pairs.Add((a, b));
+                }
+            }
+            return pairs;
+        }
+    }
+}
