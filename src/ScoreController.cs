@@ -205,12 +205,14 @@ public class ScoreController : MonoBehaviour
     }
 
     /// <summary>
-    /// Always replaces the progress object, which drops any myUnlockedAchievements value held on
-    /// it.
+    /// Replaces the progress object with the stored best and carries over the unlocked
+    /// achievements that SkinMaster reads from it.
     /// </summary>
     private void LoadPlayerProgress()
     {
+        string unlockedAchievements = playerProgress == null ? null : playerProgress.myUnlockedAchievements;
         playerProgress = new PlayerProgress();
+        playerProgress.myUnlockedAchievements = unlockedAchievements;
 
         if (PlayerPrefs.HasKey("highestScore"))
         {
