@@ -293,11 +293,11 @@ public class PlaneSpawner : MonoBehaviour
 
     public bool containsObjectAtSky(float xPos, float yPos, float zPos)
     {
-        // Only the "balloon" tag counts here. Ground items never block a balloon.
+        // Only the "powerballoon" tag counts here. Ground items never block a balloon.
         Collider[] colliders = Physics.OverlapSphere(new Vector3(xPos, yPos, zPos), 0.5f);
         foreach (Collider hit in colliders)
         {
-            if (hit.tag == "balloon")
+            if (hit.tag == "powerballoon")
             {
                 return true;
             }
