@@ -8,6 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class GameScene
 {
+    /// <summary>Cylinders (11) ignore layer 0, so the track and all that meets cylinders sit on 8.</summary>
     public const int BallLayer = 9, TrackLayer = 8, CylinderLayer = 11;
 
     /// <summary>The buttons that scripts show and hide, for the host's show command.</summary>
@@ -159,7 +160,7 @@ public static class GameScene
         glassSphere.AddComponent<SphereCollider>().isTrigger = true;
         Body(glassSphere, true);
         glassSphere.AddComponent<glassSphereMaster>();
-        var scatterPlane = Prefab("scatterPlane", "scatterPlane");
+        var scatterPlane = Prefab("scatterPlane", "scatterPlane", TrackLayer);
         scatterPlane.transform.localPosition = new Vector3(0, .5f, 0);
         Box(scatterPlane, new Vector3(.5f, 4, 12), true);
         Body(scatterPlane, true);
@@ -191,17 +192,17 @@ public static class GameScene
         var horizon = Make("HorizonLine", null, new Vector3(-76, .5f, 0));
         Make("Backdrop").AddComponent<backgroundScreenSizer>();
 
-        var spherePlane = Make("SpherePlane");
+        var spherePlane = Make("SpherePlane", layer: TrackLayer);
         Box(spherePlane, new Vector3(.2f, 2, 12), true);
         var follow = spherePlane.AddComponent<planeFollowSphere>();
         var abyss = Make("DarkAbyssPlane", null, new Vector3(0, -.5f, 0));
         Box(abyss, new Vector3(30, .2f, 60), true);
         var abyssTrigger = abyss.AddComponent<abyssCollision>();
-        var destroyer = Make("DestroyerPlane", null, new Vector3(16, 0, 0));
+        var destroyer = Make("DestroyerPlane", null, new Vector3(16, 0, 0), layer: TrackLayer);
         Box(destroyer, new Vector3(.2f, 40, 40), true);
         Body(destroyer, true);
         var destroyerScript = destroyer.AddComponent<destroyerPlane>();
-        var cylDisable = Make("CylDisablePlane", null, new Vector3(18, 0, 0));
+        var cylDisable = Make("CylDisablePlane", null, new Vector3(18, 0, 0), layer: TrackLayer);
         Box(cylDisable, new Vector3(.2f, 40, 40), true);
         cylDisable.AddComponent<cylDisablePlane>().sphere = sphere;
 

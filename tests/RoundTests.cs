@@ -50,8 +50,7 @@ public class RoundTests : SceneTest
         Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("jumpplatform"), c => Mathf.Abs(c.transform.position.z) < 1.5f);
 
         PassThroughCylinders();
-        StartOnClearTrack();
-        Run("wait 4");
+        Run("click GameMaster StartGame", "wait 4");
         Assert.Null(GameObject.FindWithTag("firstTrack"));
         Assert.All(GameObject.FindGameObjectsWithTag("track"), t => Assert.InRange(t.transform.position.x, At.x - 80, At.x + 21));
         Assert.All(GameObject.FindGameObjectsWithTag("cylinder"), c => Assert.True(c.transform.position.x < At.x + 19));
