@@ -19,15 +19,21 @@ public static class Game
     {
         SceneManager.loader = GameScene.Build;
         SceneManager.LoadScene(SceneName);
-        Frame();
+        Settle();
     }
 
-    /// <summary>One frame; when it loads the scene anew, one more, so that the new scene has started.</summary>
+    /// <summary>A loaded scene shows for half a second before the next command, as a player would take.</summary>
+    static void Settle()
+    {
+        for (int i = 0; i < 25; i++) Engine.Frame();
+    }
+
+    /// <summary>One frame; when it loads the scene anew, the new scene settles too.</summary>
     static void Frame()
     {
         var sphere = GameObject.Find("Sphere");
         Engine.Frame();
-        if (GameObject.Find("Sphere") != sphere) Engine.Frame();
+        if (GameObject.Find("Sphere") != sphere) Settle();
     }
 
     public static void Run(string line)
@@ -45,11 +51,7 @@ public static class Game
                 Frame();
                 break;
             case "wait":
-                if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
-                {
-                    Console.WriteLine("wait takes seconds, such as: wait 2");
-                    break;
-                }
+                if (!Number(rest, "wait takes seconds, such as: wait 2", out float seconds)) break;
                 for (int i = 0; i < Math.Round(seconds / Engine.frameTime); i++) Frame();
                 break;
             case "click":
@@ -60,11 +62,7 @@ public static class Game
                 Frame();
                 break;
             case "scroll":
-                if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float position))
-                {
-                    Console.WriteLine("scroll takes a position from 0 to 1, such as: scroll 0.5");
-                    break;
-                }
+                if (!Number(rest, "scroll takes a position from 0 to 1, such as: scroll 0.5", out float position)) break;
                 GameObject.Find("Scroll View").GetComponent<ScrollRect>().horizontalNormalizedPosition = position;
                 Frame();
                 break;
@@ -75,6 +73,13 @@ public static class Game
                 Console.WriteLine("unknown command: " + words[0] + " (tap, wait S, click OBJECT METHOD, type TEXT, scroll X, show)");
                 break;
         }
+    }
+
+    static bool Number(string word, string usage, out float value)
+    {
+        bool ok = float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+        if (!ok) Console.WriteLine(usage);
+        return ok;
     }
 
     /// <summary>What a button's OnClick does: a public method of a component on the named object.</summary>
@@ -137,6 +142,11 @@ public static class Game
             ", scale " + sphere.transform.localScale.x.ToString("0.00") +
             ", material " + sphere.GetComponent<MeshRenderer>().sharedMaterial.name.Replace(" (Instance)", "") +
             ", distance " + GameObject.Find("GameMaster").GetComponent<PlayerSpawner>().travelDist);
+        var ahead = new[] { "cylinder", "powerupbox", "powerballoon", "jumpplatform", "boss" }
+            .SelectMany(GameObject.FindGameObjectsWithTag)
+            .Select(g => (g.tag, dx: sphere.transform.position.x - g.transform.position.x, g.transform.position.z))
+            .Where(g => g.dx > 0 && g.dx < 20).OrderBy(g => g.dx);
+        s.AppendLine("ahead: " + string.Join(", ", ahead.Select(g => g.tag + " " + g.dx.ToString("0.0") + " z " + g.z.ToString("0.0"))));
         var audio = GameObject.Find("SoundController").GetComponent<AudioSource>();
         s.AppendLine("music: " + audio.clip?.name + (audio.isPlaying ? " playing" : " stopped") + ", volume " + audio.volume);
         s.AppendLine("sounds: " + string.Join(", ", audio.oneShots));
