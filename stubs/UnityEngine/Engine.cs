@@ -290,11 +290,9 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) => Read().ContainsKey(key);
-        public static int GetInt(string key, int defaultValue = 0) =>
-            Read().TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
+        public static int GetInt(string key) => Read().TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : 0;
         public static void SetInt(string key, int value) => Write(key, value.ToString());
-        public static string GetString(string key, string defaultValue = "") =>
-            Read().TryGetValue(key, out var v) ? v : defaultValue;
+        public static string GetString(string key) => Read().TryGetValue(key, out var v) ? v : "";
         public static void SetString(string key, string value) => Write(key, value);
         public static void DeleteAll() => Save(new Dictionary<string, string>());
     }

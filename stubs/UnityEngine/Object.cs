@@ -158,8 +158,6 @@ namespace UnityEngine
 
         public Vector3 eulerAngles => rotation.eulerAngles;
 
-        public int childCount => children.Count;
-
         public void Rotate(float x, float y, float z) => rotation = rotation * Quaternion.Euler(x, y, z);
 
         public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);

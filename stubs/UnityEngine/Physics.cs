@@ -15,7 +15,6 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public float mass = 1;
         public bool isKinematic;
-        public bool useGravity = true;
 
         /// <summary>A force is scaled by the frame time and the mass, an impulse by the mass.</summary>
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -23,9 +22,9 @@ namespace UnityEngine
             if (!isKinematic) velocity += (mode == ForceMode.Impulse ? force : force * Engine.frameTime) / mass;
         }
 
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        public void AddTorque(Vector3 torque)
         {
-            if (!isKinematic) angularVelocity += (mode == ForceMode.Impulse ? torque : torque * Engine.frameTime) / mass;
+            if (!isKinematic) angularVelocity += torque * Engine.frameTime / mass;
         }
     }
 
@@ -38,7 +37,7 @@ namespace UnityEngine
         public bool isTrigger;
         public bool enabled = true;
 
-        public Rigidbody attachedRigidbody
+        internal Rigidbody attachedRigidbody
         {
             get
             {
@@ -83,7 +82,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject { get; internal set; }
-        public Collider collider { get; internal set; }
     }
 
     public static class Physics
@@ -145,7 +143,7 @@ namespace UnityEngine
             }
             foreach (var b in bodies)
             {
-                if (b.useGravity) b.velocity.y += gravity * dt;
+                b.velocity.y += gravity * dt;
                 b.transform.position += b.velocity * dt;
             }
 
@@ -181,8 +179,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Engine.SendToObject(a.gameObject, "OnCollisionEnter", new Collision { gameObject = rb?.gameObject ?? b.gameObject, collider = b });
-                    Engine.SendToObject(b.gameObject, "OnCollisionEnter", new Collision { gameObject = ra?.gameObject ?? a.gameObject, collider = a });
+                    Engine.SendToObject(a.gameObject, "OnCollisionEnter", new Collision { gameObject = rb?.gameObject ?? b.gameObject });
+                    Engine.SendToObject(b.gameObject, "OnCollisionEnter", new Collision { gameObject = ra?.gameObject ?? a.gameObject });
                 }
             }
             touching = now;
