@@ -29,10 +29,10 @@ public static class Game
     }
 
     /// <summary>One frame; when it loads the scene anew, the new scene settles too.</summary>
-    static void Frame()
+    static void Frame(Action uiEvents = null)
     {
         var sphere = GameObject.Find("Sphere");
-        Engine.Frame();
+        Engine.Frame(uiEvents);
         if (GameObject.Find("Sphere") != sphere) Settle();
     }
 
@@ -102,15 +102,18 @@ public static class Game
         {
             var method = component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public, Type.EmptyTypes);
             if (method == null) continue;
-            try
+            // The click comes in the frame's UI events, before that frame's Updates, as in Unity.
+            Frame(() =>
             {
-                method.Invoke(component, null);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException);
-            }
-            Frame();
+                try
+                {
+                    method.Invoke(component, null);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException);
+                }
+            });
             return;
         }
         Console.WriteLine(objectName + " has no method " + methodName);

@@ -94,9 +94,10 @@ public class RoundTests : SceneTest
     public void RestartGivesACleanRoundAndTheMainMenuButtonLoadsTheSceneAnew()
     {
         StartOnClearTrack();
-        CylinderAhead(3, At.z);
+        CylinderAhead(14, At.z);
         Score.incScoreBy(40);
-        Run("wait 1");
+        Run("wait 2");
+        Ball.GetComponent<MeshRenderer>().material.color = Color.black;
 
         Run("click GameMaster RestartGameButtonIsClicked");
         Assert.False(Ball.GetComponent<BallController>().isDead);
@@ -106,8 +107,10 @@ public class RoundTests : SceneTest
         Assert.InRange(At.x, -0.5f, 0);
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("track").Length);
         Assert.Equal(0f, Camera.main.transform.eulerAngles.x, 3);
+        Assert.Equal(1f, Ball.GetComponent<MeshRenderer>().sharedMaterial.color.g);
         Run("wait 0.5");
         Assert.True(At.x < -3);
+        Assert.Equal(.25f, At.y, 2);
 
         var ball = Ball;
         Run("click GameMaster restartGameFromMainMenu");

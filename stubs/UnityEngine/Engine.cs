@@ -21,8 +21,11 @@ namespace UnityEngine
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        /// <summary>Start for new behaviours, physics, Update, coroutines, then destruction.</summary>
-        public static void Frame()
+        /// <summary>
+        /// Start for new behaviours, physics, then the UI's events (such as a button's click) and
+        /// every Update, coroutines, then destruction.
+        /// </summary>
+        public static void Frame(Action uiEvents = null)
         {
             inFrame = true;
             Time.now += frameTime;
@@ -32,6 +35,7 @@ namespace UnityEngine
                 Send(mb, "Start");
             }
             Physics.Simulate();
+            uiEvents?.Invoke();
             foreach (var mb in Behaviours().Where(mb => mb.started && mb.enabled)) Send(mb, "Update");
             foreach (var mb in Behaviours())
                 foreach (var c in mb.coroutines.ToList())
