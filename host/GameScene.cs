@@ -133,11 +133,11 @@ public static class GameScene
 
         var plane = Prefab("plane", "track", TrackLayer);
         Box(plane, new Vector3(10, .1f, 10)).center = new Vector3(0, -.05f, 0);
-        var leftWall = Make("leftWall", plane.transform, new Vector3(0, .5f, -5.1f), "wall");
-        Box(leftWall, new Vector3(10, 1, .2f));
+        var leftWall = Make("leftWall", plane.transform, new Vector3(0, 2, -5.1f), "wall");
+        Box(leftWall, new Vector3(10, 4, .2f));
         leftWall.AddComponent<WallCollisionController>().force = 2;
-        var rightWall = Make("rightWall", plane.transform, new Vector3(0, .5f, 5.1f), "wall");
-        Box(rightWall, new Vector3(10, 1, .2f));
+        var rightWall = Make("rightWall", plane.transform, new Vector3(0, 2, 5.1f), "wall");
+        Box(rightWall, new Vector3(10, 4, .2f));
         rightWall.AddComponent<WallCollisionControllerRight>().force = 2;
         Object.Instantiate(plane, Vector3.zero, Quaternion.identity).tag = "firstTrack";
 
@@ -322,7 +322,7 @@ public static class GameScene
         skinMaster.s4 = cardSpheres[3];
         skinMaster.s5 = cardSpheres[4];
 
-        planeSpawner.numberOfSyls = 2;
+        planeSpawner.numberOfSyls = 1;
         planeSpawner.sphere = sphere;
         planeSpawner.jumpPlatformPrefab = jumpPad;
         planeSpawner.powerBoxPrefab = powerBox;

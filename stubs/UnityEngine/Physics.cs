@@ -147,7 +147,8 @@ namespace UnityEngine
                 b.transform.position += b.velocity * dt;
             }
 
-            // A falling body whose bottom was above a solid collider's top comes to rest on it.
+            // A falling body whose bottom was above a solid collider's top, or whose centre is, comes
+            // to rest on it.
             foreach (var (a, b) in Pairs(colliders))
             {
                 if (a.isTrigger || b.isTrigger || Ignored(a, b)) continue;
@@ -155,7 +156,8 @@ namespace UnityEngine
                 {
                     var rb = upper.attachedRigidbody;
                     if (rb == null || rb.isKinematic || rb == lower.attachedRigidbody || rb.velocity.y > 0) continue;
-                    if (!bottoms.TryGetValue(rb, out var was) || was < lower.max.y - landing) continue;
+                    bool above = bottoms.TryGetValue(rb, out var was) && was >= lower.max.y - landing;
+                    if (!above && (upper.min.y + upper.max.y) / 2 < lower.max.y) continue;
                     rb.transform.position += new Vector3(0, lower.max.y - upper.min.y, 0);
                     rb.velocity.y = 0;
                     upper.UpdateBounds();
