@@ -322,7 +322,7 @@ public static class GameScene
         skinMaster.s4 = cardSpheres[3];
         skinMaster.s5 = cardSpheres[4];
 
-        planeSpawner.numberOfSyls = 1;
+        planeSpawner.numberOfSyls = 0;
         planeSpawner.sphere = sphere;
         planeSpawner.jumpPlatformPrefab = jumpPad;
         planeSpawner.powerBoxPrefab = powerBox;

@@ -45,7 +45,6 @@ public class ScoreTests : SceneTest
     public void SubmittedScoresGoToTheLeaderboardAndComeBackInOrder()
     {
         var server = new LeaderboardServer(0);
-        Environment.SetEnvironmentVariable("no_proxy", "");
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
         var output = new StringWriter();
         var console = Console.Out;
