@@ -203,15 +203,9 @@ namespace UnityEngine
         /// <summary>Clears the scene for a new load: OnDestroy on what is awake, then nothing is left.</summary>
         internal static void Clear()
         {
-            foreach (var mb in components.OfType<MonoBehaviour>().Where(mb => mb.awoken).ToList())
-            {
-                mb.StopAllCoroutines();
-                Send(mb, "OnDestroy");
-            }
+            foreach (var c in components.ToList()) Remove(c);
             foreach (var g in objects) g.destroyed = true;
-            foreach (var c in components) c.destroyed = true;
             objects.Clear();
-            components.Clear();
             toDestroy.Clear();
             Physics.Clear();
         }
