@@ -83,8 +83,10 @@ public class PowerTests : SceneTest
     {
         PassThroughCylinders();
         StartOnClearTrack();
-        Run("wait 1", "click specialPowerUpMaster bouncePowerIsClicked", "wait 0.1");
+        Run("click specialPowerUpMaster bouncePowerIsClicked", "wait 0.5");
         var glass = GameObject.FindWithTag("bouncySphere").GetComponent<glassSphereMaster>();
+        Assert.Equal(0, glass.bounces);
+        Run("wait 0.2");
         Assert.Equal(1, glass.bounces);
         Assert.InRange(Body.velocity.y, 8, 10);
         Run("wait 2.5");
@@ -123,6 +125,11 @@ public class PowerTests : SceneTest
         Body.velocity = new Vector3(Body.velocity.x, 0, 1);
         Run("wait 0.2");
         Assert.Equal(-2f, Body.velocity.z);
+        Ball.transform.position = new Vector3(At.x, .25f, 4.6f);
+        Body.velocity = new Vector3(Body.velocity.x, 0, 1);
+        Run("wait 0.14", "tap", "wait 1");
+        Assert.False(Ball.GetComponent<BallController>().isDead);
+        Assert.InRange(At.z, -5, 5);
         Ball.transform.position = new Vector3(At.x, .25f, -4.6f);
         Body.velocity = new Vector3(Body.velocity.x, 0, -1);
         Run("wait 0.2");

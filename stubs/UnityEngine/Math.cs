@@ -95,7 +95,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random random = new System.Random(7);
+        static System.Random random = new System.Random();
 
         public static void InitState(int seed) => random = new System.Random(seed);
 

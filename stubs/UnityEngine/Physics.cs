@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: plain physics with no physics engine. Bodies move by their
 // velocity and fall, colliders are boxes around their objects, a falling body stops on a solid
-// collider beneath it, and pairs that start to overlap get OnTriggerEnter or OnCollisionEnter.
+// collider beneath it and at the side of a solid collider that it moves into, and pairs that start
+// to overlap get OnTriggerEnter or OnCollisionEnter.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +32,7 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         static int count;
-        internal readonly int id = ++count;
+        internal int id = ++count;
         internal Vector3 min, max;
 
         public bool isTrigger;
@@ -45,6 +46,14 @@ namespace UnityEngine
                     if (t.gameObject.GetComponent<Rigidbody>() is Rigidbody rb) return rb;
                 return null;
             }
+        }
+
+        /// <summary>A copy is a collider of its own, with an id of its own.</summary>
+        internal override Component CloneFor(GameObject owner)
+        {
+            var c = (Collider)base.CloneFor(owner);
+            c.id = ++count;
+            return c;
         }
 
         internal abstract Vector3 HalfSize(Vector3 scale);
@@ -135,9 +144,11 @@ namespace UnityEngine
             var colliders = Active();
             var bodies = Engine.components.OfType<Rigidbody>().Where(b => !b.isKinematic && b.gameObject.activeInHierarchy).ToList();
             var bottoms = new Dictionary<Rigidbody, float>();
+            var before = new Dictionary<Collider, (Vector3, Vector3)>();
             foreach (var c in colliders.Where(c => !c.isTrigger))
             {
                 c.UpdateBounds();
+                before[c] = (c.min, c.max);
                 if (c.attachedRigidbody is Rigidbody rb)
                     bottoms[rb] = bottoms.TryGetValue(rb, out var y) ? Math.Min(y, c.min.y) : c.min.y;
             }
@@ -161,6 +172,29 @@ namespace UnityEngine
                     rb.transform.position += new Vector3(0, lower.max.y - upper.min.y, 0);
                     rb.velocity.y = 0;
                     upper.UpdateBounds();
+                }
+            }
+
+            // A body that moves into the side of a solid with no moving body of its own, such as a
+            // wall, is put back at the face that it came through and stops going into it.
+            foreach (var (a, b) in Pairs(colliders))
+            {
+                if (a.isTrigger || b.isTrigger || Ignored(a, b)) continue;
+                foreach (var (solid, mover) in new[] { (a, b), (b, a) })
+                {
+                    var rb = mover.attachedRigidbody;
+                    if (rb == null || rb.isKinematic || solid.attachedRigidbody is Rigidbody own && !own.isKinematic) continue;
+                    Vector3 lo = mover.max - solid.min, hi = solid.max - mover.min;
+                    if (Math.Min(lo.x, hi.x) <= touch || Math.Min(lo.y, hi.y) <= touch || Math.Min(lo.z, hi.z) <= touch) continue;
+                    var (wasMin, wasMax) = before[mover];
+                    float x = wasMax.x <= solid.min.x + touch ? -lo.x : wasMin.x >= solid.max.x - touch ? hi.x : 0;
+                    float z = wasMax.z <= solid.min.z + touch ? -lo.z : wasMin.z >= solid.max.z - touch ? hi.z : 0;
+                    if (x == 0 && z == 0) continue;
+                    var push = z == 0 || x != 0 && Math.Abs(x) < Math.Abs(z) ? new Vector3(x, 0, 0) : new Vector3(0, 0, z);
+                    rb.transform.position += push;
+                    if (push.x * rb.velocity.x < 0) rb.velocity.x = 0;
+                    if (push.z * rb.velocity.z < 0) rb.velocity.z = 0;
+                    mover.UpdateBounds();
                 }
             }
 
