@@ -158,44 +158,40 @@ namespace UnityEngine
                 b.transform.position += b.velocity * dt;
             }
 
+            // Pairs of solid colliders that touch, each both ways round.
+            var solids = Pairs(colliders).Where(p => !p.Item1.isTrigger && !p.Item2.isTrigger && !Ignored(p.Item1, p.Item2))
+                .SelectMany(p => new[] { p, (p.Item2, p.Item1) }).ToList();
+
             // A falling body whose bottom was above a solid collider's top, or whose centre is, comes
             // to rest on it.
-            foreach (var (a, b) in Pairs(colliders))
+            foreach (var (lower, upper) in solids)
             {
-                if (a.isTrigger || b.isTrigger || Ignored(a, b)) continue;
-                foreach (var (lower, upper) in new[] { (a, b), (b, a) })
-                {
-                    var rb = upper.attachedRigidbody;
-                    if (rb == null || rb.isKinematic || rb == lower.attachedRigidbody || rb.velocity.y > 0) continue;
-                    bool above = bottoms.TryGetValue(rb, out var was) && was >= lower.max.y - landing;
-                    if (!above && (upper.min.y + upper.max.y) / 2 < lower.max.y) continue;
-                    rb.transform.position += new Vector3(0, lower.max.y - upper.min.y, 0);
-                    rb.velocity.y = 0;
-                    upper.UpdateBounds();
-                }
+                var rb = upper.attachedRigidbody;
+                if (rb == null || rb.isKinematic || rb == lower.attachedRigidbody || rb.velocity.y > 0) continue;
+                bool above = bottoms.TryGetValue(rb, out var was) && was >= lower.max.y - landing;
+                if (!above && (upper.min.y + upper.max.y) / 2 < lower.max.y) continue;
+                rb.transform.position += new Vector3(0, lower.max.y - upper.min.y, 0);
+                rb.velocity.y = 0;
+                upper.UpdateBounds();
             }
 
             // A body that moves into the side of a solid with no moving body of its own, such as a
             // wall, is put back at the face that it came through and stops going into it.
-            foreach (var (a, b) in Pairs(colliders))
+            foreach (var (solid, mover) in solids)
             {
-                if (a.isTrigger || b.isTrigger || Ignored(a, b)) continue;
-                foreach (var (solid, mover) in new[] { (a, b), (b, a) })
-                {
-                    var rb = mover.attachedRigidbody;
-                    if (rb == null || rb.isKinematic || solid.attachedRigidbody is Rigidbody own && !own.isKinematic) continue;
-                    Vector3 lo = mover.max - solid.min, hi = solid.max - mover.min;
-                    if (Math.Min(lo.x, hi.x) <= touch || Math.Min(lo.y, hi.y) <= touch || Math.Min(lo.z, hi.z) <= touch) continue;
-                    var (wasMin, wasMax) = before[mover];
-                    float x = wasMax.x <= solid.min.x + touch ? -lo.x : wasMin.x >= solid.max.x - touch ? hi.x : 0;
-                    float z = wasMax.z <= solid.min.z + touch ? -lo.z : wasMin.z >= solid.max.z - touch ? hi.z : 0;
-                    if (x == 0 && z == 0) continue;
-                    var push = z == 0 || x != 0 && Math.Abs(x) < Math.Abs(z) ? new Vector3(x, 0, 0) : new Vector3(0, 0, z);
-                    rb.transform.position += push;
-                    if (push.x * rb.velocity.x < 0) rb.velocity.x = 0;
-                    if (push.z * rb.velocity.z < 0) rb.velocity.z = 0;
-                    mover.UpdateBounds();
-                }
+                var rb = mover.attachedRigidbody;
+                if (rb == null || rb.isKinematic || solid.attachedRigidbody is Rigidbody own && !own.isKinematic) continue;
+                Vector3 lo = mover.max - solid.min, hi = solid.max - mover.min;
+                if (Math.Min(lo.x, hi.x) <= touch || Math.Min(lo.y, hi.y) <= touch || Math.Min(lo.z, hi.z) <= touch) continue;
+                var (wasMin, wasMax) = before[mover];
+                float x = wasMax.x <= solid.min.x + touch ? -lo.x : wasMin.x >= solid.max.x - touch ? hi.x : 0;
+                float z = wasMax.z <= solid.min.z + touch ? -lo.z : wasMin.z >= solid.max.z - touch ? hi.z : 0;
+                if (x == 0 && z == 0) continue;
+                var push = z == 0 || x != 0 && Math.Abs(x) < Math.Abs(z) ? new Vector3(x, 0, 0) : new Vector3(0, 0, z);
+                rb.transform.position += push;
+                if (push.x * rb.velocity.x < 0) rb.velocity.x = 0;
+                if (push.z * rb.velocity.z < 0) rb.velocity.z = 0;
+                mover.UpdateBounds();
             }
 
             var now = new HashSet<(int, int)>();
