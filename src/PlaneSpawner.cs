@@ -220,7 +220,7 @@ public class PlaneSpawner : MonoBehaviour
                             break;
                         }
 
-                        if (y > cylListSize - 1)
+                        if (y >= cylListSize - 1)
                         {
                             break;
                         }
@@ -255,7 +255,7 @@ public class PlaneSpawner : MonoBehaviour
                             break;
                         }
 
-                        if (y > cylListSize - 1)
+                        if (y >= cylListSize - 1)
                         {
                             break;
                         }

@@ -47,8 +47,11 @@ public class specialPowerUpMaster : MonoBehaviour
         // Stopping the running timer first lets a second use restart the full 6-second window.
         StopCoroutine("resetInvisPowerAfterDelay");
         // Reading .material gives this renderer its own material instance, and this is what gets
-        // restored later; a second use while invisible would store the glass material instead.
-        currentMaterial = sphere.GetComponent<Renderer>().material;
+        // restored later; a second use while invisible (layer 12) keeps the one saved first.
+        if (sphere.layer != 12)
+        {
+            currentMaterial = sphere.GetComponent<Renderer>().material;
+        }
         sm.PlayInvisSound();
 
         sphere.GetComponent<Renderer>().material = myGlass;

@@ -109,6 +109,10 @@ public class PowerTests : SceneTest
         Run("wait 6.2");
         Assert.Equal(9, Ball.layer);
         Assert.StartsWith("Skin1", Ball.GetComponent<Renderer>().sharedMaterial.name);
+
+        Run("click specialPowerUpMaster invisPowerIsClicked", "wait 1", "click specialPowerUpMaster invisPowerIsClicked", "wait 7.2");
+        Assert.Equal(9, Ball.layer);
+        Assert.StartsWith("Skin1", Ball.GetComponent<Renderer>().sharedMaterial.name);
     }
 
     [Fact]

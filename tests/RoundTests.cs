@@ -50,6 +50,7 @@ public class RoundTests : SceneTest
         Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("jumpplatform"), c => Mathf.Abs(c.transform.position.z) < 1.5f);
 
         PassThroughCylinders();
+        SegmentWithEveryPooledCylinderTaken();
         Run("click GameMaster StartGame", "wait 4");
         Assert.Null(GameObject.FindWithTag("firstTrack"));
         Assert.All(GameObject.FindGameObjectsWithTag("track"), t => Assert.InRange(t.transform.position.x, At.x - 80, At.x + 21));
@@ -59,6 +60,17 @@ public class RoundTests : SceneTest
         Spawner.startTime -= 120;
         Run("wait 0.1");
         Assert.Equal(12, Spawner.extraCyls);
+        SegmentWithEveryPooledCylinderTaken();
+
+        // A segment asked for while every pooled cylinder is out is built without throwing.
+        static void SegmentWithEveryPooledCylinderTaken()
+        {
+            var pool = Spawner.cylinderList.FindAll(c => !c.activeSelf);
+            pool.ForEach(c => c.SetActive(true));
+            Spawner.currentXPosToSpawnAt += 10;
+            Assert.DoesNotContain("Exception", Printed("wait 0.02"));
+            pool.ForEach(c => c.SetActive(false));
+        }
     }
 
     [Fact]

@@ -29,6 +29,23 @@ public abstract class SceneTest : IDisposable
         foreach (var command in commands) Game.Run(command);
     }
 
+    /// <summary>What the game prints while the commands run.</summary>
+    protected static string Printed(params string[] commands)
+    {
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            Run(commands);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
     protected static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
     protected static GameObject Ball => GameObject.Find("Sphere");
     protected static Vector3 At => Ball.transform.position;

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -46,9 +45,6 @@ public class ScoreTests : SceneTest
     {
         var server = new LeaderboardServer(0);
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
         try
         {
             foreach (var (name, score) in new[] { ("Ann Lee", 300), ("Bob", 500) })
@@ -68,14 +64,12 @@ public class ScoreTests : SceneTest
             Assert.Equal("", Find<Text>("highscore3").text);
 
             server.Stop();
-            Run("click ScoreMaster enterSubmitScoreCanvas", "type Cy", "click ScoreMaster UploadMyNewHighscore", "wait 0.1");
-            Assert.Contains("Error uploading:", output.ToString());
+            Assert.Contains("Error uploading:", Printed("click ScoreMaster enterSubmitScoreCanvas", "type Cy", "click ScoreMaster UploadMyNewHighscore", "wait 0.1"));
             Run("click GameMaster RestartGameButtonIsClicked", "wait 0.2");
             Assert.True(Master.gameIsRunning);
         }
         finally
         {
-            Console.SetOut(console);
             server.Stop();
         }
     }
