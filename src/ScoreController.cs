@@ -111,7 +111,8 @@ public class ScoreController : MonoBehaviour
         pickUpScoreText.text = "+" + value;
 
         // Started by name so the coroutine can be looked up by its string; a second pickup within
-        // 2 seconds starts another copy, and the earlier one may clear the newer label.
+        // 2 seconds stops the earlier copy, so the newer label shows its full 2 seconds.
+        StopCoroutine("HidePickupText");
         StartCoroutine("HidePickupText");       
     }
 

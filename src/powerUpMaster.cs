@@ -60,7 +60,7 @@ public class powerUpMaster : MonoBehaviour
             shrinkBallButton.SetActive(false);
             hasShrinkCylPower = false;
         }
-        else if ((Mathf.Abs(Time.time - rotStartTime) > 2 && !shrinkCylButton.activeInHierarchy && hasShrinkBallPower))
+        else if ((Mathf.Abs(Time.time - rotStartTime) > 2 && !shrinkBallButton.activeInHierarchy && hasShrinkBallPower))
         {
             shrinkBallButton.SetActive(true);
             shrinkCylButton.SetActive(false);
@@ -108,6 +108,7 @@ public class powerUpMaster : MonoBehaviour
     {
         jumpButton.SetActive(false);
         shrinkCylButton.SetActive(false);
+        shrinkBallButton.SetActive(false);
         powerUpCanvas.SetActive(false);
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Spins about the world-up axis at rotationSpeed degrees per second, independent of frame rate.
+/// Spins about its own up axis at rotationSpeed degrees per second, independent of frame rate.
 /// </summary>
 public class sphereRotater : MonoBehaviour
 {
