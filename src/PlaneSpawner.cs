@@ -46,7 +46,7 @@ public class PlaneSpawner : MonoBehaviour
         cylinderList = new List<GameObject>();
         for (int i = 0; i < cylListSize; i++)
         {
-            GameObject obj = (GameObject)Instantiate(cylinderPrefab);
+            GameObject obj = Instantiate(cylinderPrefab);
             obj.transform.parent = transform;
             obj.SetActive(false);
             cylinderList.Add(obj);
@@ -56,7 +56,7 @@ public class PlaneSpawner : MonoBehaviour
         // planeListSize. planeList is appended to here, not created.
         for (int i = 0; i < 15; i++)
         {
-            GameObject obj = (GameObject)Instantiate(planePrefab);
+            GameObject obj = Instantiate(planePrefab);
             obj.SetActive(false);
             planeList.Add(obj);
         }

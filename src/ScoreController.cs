@@ -175,18 +175,16 @@ public class ScoreController : MonoBehaviour
     /// </summary>
     public void SubmitPlayerScore()
     {
-        int newInt = score;
-
         if (playerProgress == null)
         {
             playerProgress = new PlayerProgress();
-            playerProgress.myHighscore = newInt;
+            playerProgress.myHighscore = score;
             SavePlayerProgress();
             submitScoreText.enabled = true;
         } else {
-            if (newInt > playerProgress.myHighscore)
+            if (score > playerProgress.myHighscore)
             {
-                playerProgress.myHighscore = newInt;
+                playerProgress.myHighscore = score;
                 SavePlayerProgress();
 
                 submitScoreText.enabled = true;

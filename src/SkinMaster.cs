@@ -217,11 +217,11 @@ public class SkinMaster : MonoBehaviour
         // The banner and sound start before the new flag is saved.
         StartCoroutine("ActivateAchievement");
 
-        string x = sc.playerProgress.myUnlockedAchievements;
-        x = x.Remove(i, 1);
-        x = x.Insert(i, "1");
-        sc.playerProgress.myUnlockedAchievements = x;
-        PlayerPrefs.SetString("myUnlockedAchievements", x);
+        string unlockedAchievements = sc.playerProgress.myUnlockedAchievements;
+        unlockedAchievements = unlockedAchievements.Remove(i, 1);
+        unlockedAchievements = unlockedAchievements.Insert(i, "1");
+        sc.playerProgress.myUnlockedAchievements = unlockedAchievements;
+        PlayerPrefs.SetString("myUnlockedAchievements", unlockedAchievements);
     }
 
     public IEnumerator ActivateAchievement()

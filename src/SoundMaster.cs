@@ -188,8 +188,7 @@ public class SoundMaster : MonoBehaviour
 
         // The int overload excludes the upper bound, giving 0, 1 or 2; the default branch never
         // runs.
-        int rn = Random.Range(0, 3);
-        switch (rn)
+        switch (Random.Range(0, 3))
         {
             case 0:
                 pum.hasShrinkBallPower = false;

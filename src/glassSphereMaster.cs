@@ -48,7 +48,7 @@ public class glassSphereMaster : MonoBehaviour
     }
 
     IEnumerator wait(int time) {
-        yield return new WaitForSecondsRealtime((float) time);
+        yield return new WaitForSecondsRealtime(time);
         rdyToBounce = true;
     }
 
