@@ -132,7 +132,7 @@ public class BallController : MonoBehaviour
         isDead = true;
         restartCanvas.enabled = true;
         StopAllCoroutines();
-        body.velocity = new Vector3(0.0f,0.0f,0.0f);
+        body.velocity = Vector3.zero;
         body.angularVelocity = Vector3.zero;
         body.isKinematic = true;
         scoreController.SubmitPlayerScore();
@@ -214,7 +214,7 @@ public class BallController : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         gameObject.GetComponent<MeshRenderer>().material.color = new Color(0.7f,0.1f,0.1f); //dark red
         yield return new WaitForSeconds(0.1f);
-        gameObject.GetComponent<MeshRenderer>().material.color = new Color(1f,1f,1f); //white
+        gameObject.GetComponent<MeshRenderer>().material.color = Color.white;
     }
 
 

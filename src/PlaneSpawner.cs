@@ -52,9 +52,8 @@ public class PlaneSpawner : MonoBehaviour
             cylinderList.Add(obj);
         }
 
-        // The count of 15 must equal planeListSize, because SpawnPlane indexes up to
-        // planeListSize. planeList is appended to here, not created.
-        for (int i = 0; i < 15; i++)
+        // planeList is appended to here, not created.
+        for (int i = 0; i < planeListSize; i++)
         {
             GameObject obj = Instantiate(planePrefab);
             obj.SetActive(false);

@@ -92,7 +92,7 @@ public class PlayerSpawner : MonoBehaviour
         specialPowerUpMaster.resetAll();
         sphere.GetComponent<MeshRenderer>().material = currentMaterial;
         // The starting plane at the origin is instantiated directly, outside the plane pool.
-        Instantiate(planePrefab, new Vector3(0, 0, 0), Quaternion.identity);
+        Instantiate(planePrefab, Vector3.zero, Quaternion.identity);
 
         planeSpawner.GetComponent<PlaneSpawner>().startTime = Time.time;
 
@@ -100,7 +100,7 @@ public class PlayerSpawner : MonoBehaviour
         // colour is forced to white on top.
         skinMaster.equipSkin(skinMaster.activeSkin);
 
-        sphere.GetComponent<MeshRenderer>().material.color = new Color(1,1,1);
+        sphere.GetComponent<MeshRenderer>().material.color = Color.white;
 
         // Undoes the cylinder shrink power-up. 0.5 is the full cylinder size.
         foreach (GameObject cyl in ps.cylinderList)

@@ -116,7 +116,7 @@ public class specialPowerUpMaster : MonoBehaviour
         yield return new WaitForSeconds(.1f);
         // Sets colour on the glass material, which is swapped out moments later when the saved
         // material returns.
-        sphere.GetComponent<MeshRenderer>().material.color = new Color(1f, 1f, 1f);
+        sphere.GetComponent<MeshRenderer>().material.color = Color.white;
     }
 
     public void resetAll()
